@@ -5,7 +5,7 @@ internal class Program
 {
     private static async Task<JsonElement> Do(int apiType, Dictionary<string, object> pars)
     {
-        var response = await HttpHolder.Http.PostAsJsonAsync(Environment.GetEnvironmentVariable("GETMAP_URL") ?? @"http://192.168.10.37:9081/api/v1/getmap", pars);
+        using var response = await HttpHolder.Http.PostAsJsonAsync(Environment.GetEnvironmentVariable("GETMAP_URL") ?? @"http://192.168.10.37:9081/api/v1/getmap", pars);
         // A reply body of the JSON literal null ends here. A body that is not JSON throws from the
         // deserializer instead.
         var result = await JsonSerializer.DeserializeAsync<Result<JsonElement>>(await response.Content.ReadAsStreamAsync()) ?? throw new NotSupportedException("返回结果不为 JSON");
@@ -56,6 +56,7 @@ internal class Program
         var x = json.RootElement.GetProperty(@"Service30");
 
         var wgsMap = JsonSerializer.Deserialize<Dictionary<string, object>>(x.GetRawText())!;
+        json.Dispose();
 
         // Exits with -100 even on success. An exception above ends the process before this line.
         Environment.Exit(-100);
