@@ -53,9 +53,9 @@ internal class Program
 
         var json = JsonDocument.Parse(jsonAsString);
         // Throws KeyNotFoundException if the data has no Service30 member.
-        var x = json.RootElement.GetProperty(@"Service30");
+        var service30 = json.RootElement.GetProperty(@"Service30");
 
-        var wgsMap = JsonSerializer.Deserialize<Dictionary<string, object>>(x.GetRawText())!;
+        var wgsMap = JsonSerializer.Deserialize<Dictionary<string, object>>(service30.GetRawText())!;
         json.Dispose();
 
         // Exits with -100 even on success. An exception above ends the process before this line.
