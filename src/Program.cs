@@ -48,10 +48,7 @@ internal class Program
         };
         var data = await Do(0, params_);
 
-        var jsonAsString = data.GetRawText();
-
-
-        var json = JsonDocument.Parse(jsonAsString);
+        var json = JsonDocument.Parse(data.GetRawText());
         // Throws KeyNotFoundException if the data has no Service30 member.
         var service30 = json.RootElement.GetProperty(@"Service30");
 
